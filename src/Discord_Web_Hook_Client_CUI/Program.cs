@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+
+namespace Discord_Web_Hook_Client_CUI
+{
+    /// <summary>
+    /// Console entry point that asks for webhook fields and sends them as one form post.
+    /// </summary>
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Console.WriteLine("Welcome To Discord Web Hook Client \nTest build 20221113-1");
+            Console.Write("webhook url:");
+            string readLine = Console.ReadLine(); 
+            Console.WriteLine();
+            Console.Write("メッセージ:");
+            string message = Console.ReadLine();
+            Console.WriteLine();
+            Console.Write("(変えない場合は空欄)名前:");
+            string userName = Console.ReadLine();
+            Console.WriteLine();
+            Console.Write("(変えない場合は空欄)アイコンurl:");
+            string userIcon = Console.ReadLine();
+            HttpClient Hr = new HttpClient();
+            // Blank name or icon answers are still sent as empty form fields.
+            var parameters = new Dictionary<string, string>{ { "content", message }, { "username", userName }, { "avatar_url", userIcon} };
+            var encodedContent = new FormUrlEncodedContent(parameters);
+            // Blocks until the post completes; an invalid address throws here. The response is
+            // never checked, so the confirmation prints even on an error status.
+            var response = Hr.PostAsync(readLine, encodedContent).GetAwaiter().GetResult();
+            Console.WriteLine("\n送信しました");
+        }
+    }
+}
