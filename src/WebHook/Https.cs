@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 
 namespace WebHook
 {
-    class Https
+    public class Https
     {
         /// <summary>
         /// Form-encodes the pairs, posts them to the address, and returns the raw response body.
