@@ -13,7 +13,7 @@ namespace Discord_Web_Hook_Client_CUI
         {
             Console.WriteLine("Welcome To Discord Web Hook Client \nTest build 20221113-1");
             Console.Write("webhook url:");
-            string readLine = Console.ReadLine(); 
+            string webhookUrl = Console.ReadLine(); 
             Console.WriteLine();
             Console.Write("メッセージ:");
             string message = Console.ReadLine();
@@ -30,7 +30,7 @@ namespace Discord_Web_Hook_Client_CUI
             if (string.IsNullOrEmpty(userIcon)) parameters.Remove("avatar_url");
             var encodedContent = new FormUrlEncodedContent(parameters);
             // Blocks until the post completes; an invalid address or an error status throws here.
-            var response = Hr.PostAsync(readLine, encodedContent).GetAwaiter().GetResult();
+            var response = Hr.PostAsync(webhookUrl, encodedContent).GetAwaiter().GetResult();
             response.EnsureSuccessStatusCode();
             Console.WriteLine("\n送信しました");
         }
