@@ -23,14 +23,14 @@ namespace Discord_Web_Hook_Client_CUI
             Console.WriteLine();
             Console.Write("(変えない場合は空欄)アイコンurl:");
             string userIcon = Console.ReadLine();
-            HttpClient Hr = new HttpClient();
+            HttpClient client = new HttpClient();
             // Blank name or icon answers are left out, so the webhook keeps its own.
             var parameters = new Dictionary<string, string>{ { "content", message }, { "username", userName }, { "avatar_url", userIcon} };
             if (string.IsNullOrEmpty(userName)) parameters.Remove("username");
             if (string.IsNullOrEmpty(userIcon)) parameters.Remove("avatar_url");
             var encodedContent = new FormUrlEncodedContent(parameters);
             // Blocks until the post completes; an invalid address or an error status throws here.
-            var response = Hr.PostAsync(webhookUrl, encodedContent).GetAwaiter().GetResult();
+            var response = client.PostAsync(webhookUrl, encodedContent).GetAwaiter().GetResult();
             response.EnsureSuccessStatusCode();
             Console.WriteLine("\n送信しました");
         }
